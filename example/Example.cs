@@ -139,7 +139,7 @@ public static class Example
         GameObject prefabs = Make("Prefabs");
         prefabs.SetActive(false);
         GameObject[] parts = { Section(prefabs.transform, 10, 20), Section(prefabs.transform, 20, 10) };
-        foreach (GameObject section in parts.Append(Section(null, 10, 20)))
+        foreach (GameObject section in parts.Append(Section(null, 20, 10)))
             section.GetComponent<Spawner>().locationPart = parts;
     }
 }
