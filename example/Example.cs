@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using VacuumShaders.CurvedWorld;
 using static System.FormattableString;
 
@@ -49,7 +50,8 @@ public static class Example
         return Invariant($"t={Time.time:0.00} x={p.x:0.00} y={p.y:0.00} z={p.z:0.00} score={Label("lScores")} ")
             + Invariant($"best score={Label("lBestScores")} distance={Label("lDistance")} best distance={Label("lBestDistance")} ")
             + Invariant($"menu={state}{lost} black={GameObject.Find("BlackScreen").GetComponent<UISprite>().color.a:0.00} ")
-            + Invariant($"bend={bend._V_CW_Bend_X:0.00},{bend._V_CW_Bend_Y:0.00} sections={UnityEngine.Object.FindObjectsOfType<Spawner>().Length}");
+            + Invariant($"bend={bend._V_CW_Bend_X:0.00},{bend._V_CW_Bend_Y:0.00} sections={UnityEngine.Object.FindObjectsOfType<Spawner>().Length} ")
+            + $"tutorial={GameObject.Find("TutorialPanel") != null} hint={GameObject.Find("Hint").GetComponent<Text>().text}";
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
@@ -136,10 +138,71 @@ public static class Example
         world.AddComponent<CurvedWorld_Controller>();
         world.AddComponent<TurnController>().speedChangeAngle = 2;
 
+        BuildTutorial();
         GameObject prefabs = Make("Prefabs");
         prefabs.SetActive(false);
         GameObject[] parts = { Section(prefabs.transform, 10, 20), Section(prefabs.transform, 20, 10) };
         foreach (GameObject section in parts.Append(Section(null, 20, 10)))
             section.GetComponent<Spawner>().locationPart = parts;
+    }
+
+    static RectTransform Ui(string name, Transform parent)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.parent = parent;
+        return (RectTransform)go.transform;
+    }
+
+    /// <summary>A hidden key hint whose first child is its mask.</summary>
+    static ActionKey Key(string name, Transform parent)
+    {
+        RectTransform key = Ui(name, parent);
+        Ui("mask", key).gameObject.AddComponent<Image>();
+        key.gameObject.SetActive(false);
+        return key.gameObject.AddComponent<ActionKey>();
+    }
+
+    static RectTransform Keyboard(string name, Transform parent, Text hint)
+    {
+        RectTransform keyboard = Ui(name, parent);
+        foreach ((string key, string action) in new[] { ("A", "Left"), ("D", "Right"), ("Space", "Jump") })
+        {
+            KeyActionString text = Key(key, keyboard).gameObject.AddComponent<KeyActionString>();
+            text.ActionString = action;
+            text._text = hint;
+        }
+        keyboard.gameObject.SetActive(false);
+        return keyboard;
+    }
+
+    static RectTransform MouseKey(string name, Transform parent, Text hint, string action)
+    {
+        ActionKey key = Key(name, parent);
+        key.ActionString = action;
+        key._text = hint;
+        return (RectTransform)key.transform;
+    }
+
+    static void BuildTutorial()
+    {
+        Add<CheckQuitOnFirstPlay>("CheckQuitOnFirstPlay");
+        Text hint = Add<Text>("Hint");
+        GameObject tutorialObject = Make("Tutorial");
+        RectTransform panel = Ui("TutorialPanel", tutorialObject.transform);
+        panel.gameObject.AddComponent<Image>();
+        TObjects objects = panel.gameObject.AddComponent<TObjects>();
+        objects._camera = Add<Camera>("TutorialCamera", tutorialObject.transform);
+        objects.keyboard = Keyboard("keyboard", panel, hint);
+        objects.secondKeyboard = Keyboard("secondKeyboard", panel, hint);
+        objects.mouse = Ui("mouse", panel);
+        objects.arrow = MouseKey("arrow", objects.mouse, hint, "Move the pointer");
+        objects.click = MouseKey("click", objects.mouse, hint, "Click");
+        objects.mouse.gameObject.SetActive(false);
+
+        TutorialOsX tutorial = tutorialObject.AddComponent<TutorialOsX>();
+        tutorial.settings = TutorialOsX.SETTINGS.Keybord;
+        tutorial.KeyboardEvents = new[] { KeyCode.A, KeyCode.D, KeyCode.Space, KeyCode.None }.Select(k => new TutorialOsX.TEvent { code = k }).ToArray();
+        tutorial.Color = new Color(1, 0.5f, 0, 1);
+        tutorial.TutorialTimer = 5;
     }
 }

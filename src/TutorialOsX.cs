@@ -68,7 +68,10 @@ public class TutorialOsX : MonoBehaviour {
 
     void Start()
     {
-        Destroy(gameObject);
+        if (OnFirstPlay && PlayerPrefs.GetInt("OnlyFirstPlay") == 1)
+            Destroy(gameObject);
+        else
+            mainInit();
     }
 
     float TimeScaleGame;

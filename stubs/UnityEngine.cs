@@ -387,12 +387,13 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             (Input.down, Input.next) = (Input.next, new HashSet<KeyCode>());
-            foreach (MonoBehaviour b in Active<MonoBehaviour>())
-                if (!b.dead && b.enabled && !b.started)
-                {
-                    b.started = true;
-                    b.Call("Start");
-                }
+            for (List<MonoBehaviour> fresh; (fresh = Active<MonoBehaviour>().Where(b => b.enabled && !b.started).ToList()).Count > 0;)
+                foreach (MonoBehaviour b in fresh)
+                    if (!b.dead && !b.started)
+                    {
+                        b.started = true;
+                        b.Call("Start");
+                    }
             Triggers();
             Each("Update");
             foreach (var t in timers.Where(t => t.time <= Time.time).ToList())
