@@ -40,7 +40,7 @@ public static class Example
 
     static string Label(string name) => GameObject.Find(name).GetComponent<UILabel>().text;
 
-    public static string Status()
+    static string Status()
     {
         Vector3 p = GameObject.Find("Player").transform.position;
         CurvedWorld_Controller bend = GameObject.Find("CurvedWorld").GetComponent<CurvedWorld_Controller>();
