@@ -131,8 +131,9 @@ public static class Example
         camera.AddComponent<Camera>();
         player.cam = camera.AddComponent<SmoothFollow>();
         player.cam.Target = runner.transform;
-        camera.AddComponent<camEfectController>().blackScreen = Add<UISprite>("BlackScreen");
-        camera.GetComponent<camEfectController>().blackScreen.color = new Color(0, 0, 0, 0);
+        UISprite blackScreen = Add<UISprite>("BlackScreen");
+        blackScreen.color = new Color(0, 0, 0, 0);
+        camera.AddComponent<camEfectController>().blackScreen = blackScreen;
 
         GameObject world = Make("CurvedWorld");
         world.AddComponent<CurvedWorld_Controller>();
