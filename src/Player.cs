@@ -56,11 +56,13 @@ public class Player : MonoBehaviour {
 
     /// <summary>
     /// Wood and ice blocks kill the player, and bonuses add one point. The sounds array is indexed
-    /// 0 for bonus, 1 for ice and 2 for wood, so it needs at least three clips.
+    /// 0 for bonus, 1 for ice and 2 for wood, so it needs at least three clips. After death nothing
+    /// counts, so moves made then neither kill again nor score.
     /// </summary>
     public void OnTriggerEnter(Collider c)
         
     {
+        if (death) return;
         if (c.gameObject.tag == "woodBlock")
         {
             if (UserSettings.SoundEnabled)

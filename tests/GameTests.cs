@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -98,7 +99,7 @@ public class GameTests
     [Theory]
     [InlineData("A", "wood")]
     [InlineData("D", "ice")]
-    public void Death_OnABlockStopsTheRunShowsTheDeathScreenLaterAndRefusesTheJumpButton(string key, string sound)
+    public void Death_OnABlockStopsTheRunOnceShowsTheDeathScreenLaterAndRefusesTheJumpButton(string key, string sound)
     {
         Player player = Find<Player>("Player");
         Transform camera = GameObject.Find("Main Camera").transform;
@@ -123,6 +124,9 @@ public class GameTests
         Assert.True(Runner.y > 3);
         Assert.Equal(cameraY, camera.position.y);
         Run("wait 1.5"); // lands: Player.jump is static and outlives the scene
+        string back = key == "A" ? "D" : "A";
+        Run(back, "wait 0.5", back, "wait 0.5"); // slides into the other lane's block
+        Assert.Single(Regex.Matches(output.ToString(), "sound: "));
     }
 
     [Fact]
