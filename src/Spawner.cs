@@ -19,7 +19,7 @@ public class Spawner : MonoBehaviour {
             
             rand = Random.Range(0, locationPart.Length);
             vectorPlus = new Vector3(transform.position.x, transform.position.y, transform.position.z + lenght4Spawn);
-            GameObject newLocatin = Instantiate(locationPart[rand], vectorPlus, transform.rotation) as GameObject;
+            Instantiate(locationPart[rand], vectorPlus, transform.rotation);
 
 
             Destroy(gameObject, 20f);
