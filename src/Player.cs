@@ -183,10 +183,8 @@ public class Player : MonoBehaviour {
         man.transform.parent = null;
 
 
-        Spawner[] Spwn;
-        Spwn = FindObjectsOfType<Spawner>();
         // Disabling spawner triggers stops new sections from spawning after death.
-        foreach (Spawner item in Spwn)
+        foreach (Spawner item in FindObjectsOfType<Spawner>())
         {
             item.gameObject.GetComponent<BoxCollider>().enabled = false;
         }
