@@ -186,13 +186,13 @@ public class TutorialOsX : MonoBehaviour {
         {
             keyboard.gameObject.SetActive(true);
 
-            foreach (TEvent var in KeyboardEvents)
+            foreach (TEvent keyEvent in KeyboardEvents)
             {
                 // The KeyCode name must match a child's name under the panel, e.g. KeyCode.Space
                 // looks for "Space"; None entries are skipped.
-                if(var.code != KeyCode.None)
+                if(keyEvent.code != KeyCode.None)
                 {
-                    ActionKey key = keyboard.FindChild( var.code.ToString() ).GetComponent<ActionKey>();
+                    ActionKey key = keyboard.FindChild( keyEvent.code.ToString() ).GetComponent<ActionKey>();
                     key.individualColor = Color;
                     key.InitKey();
                 }
